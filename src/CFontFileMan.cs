@@ -98,13 +98,11 @@ namespace enumchar {
 
             //タグ
             byte[] buf = new byte[4];
-            // Skips the tag that IsTTC already checked so the reader sits at offset 4. The decoded
-            // str is never used.
+            // Skips the tag that IsTTC already checked so the reader sits at offset 4.
             buf[0] = br.ReadByte();
             buf[1] = br.ReadByte();
             buf[2] = br.ReadByte();
             buf[3] = br.ReadByte();
-            string str = System.Text.Encoding.ASCII.GetString(buf);
 
             //バージョン
             B2L(br.ReadUInt32());
