@@ -78,7 +78,7 @@ namespace enumchar {
             bool b = false;
             // TTC files start with the ASCII tag "ttcf". Any other first four bytes leave
             // m_fontnum at 0.
-            if (buf[0] == (byte)'t' && buf[1] == (byte)'t' && buf[2] == (byte)'c' && buf[3] == (byte)'f') {
+            if (buf[0] == 't' && buf[1] == 't' && buf[2] == 'c' && buf[3] == 'f') {
                 b = true;
             } else {
                 b = false;
